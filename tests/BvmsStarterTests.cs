@@ -65,12 +65,12 @@ namespace BvmsDesktop.Tests
                 WaitForExit(int.Parse(first[3]));
 
                 Assert.True(starter.StartConfigClient());
-                string[][] started = WaitForLog(2);
-                WaitForExit(int.Parse(started[1][3]));
+                WaitForExit(int.Parse(WaitForLog(2)[1][3]));
 
                 // Without the autostart flag the page is not opened: only the two client starts.
-                Assert.Equal(new[] { ConfigClient, ConfigClient }, WaitForLog(2).Select(line => line[0]));
-                Assert.NotEqual(first[3], started[1][3]);
+                string[][] started = WaitForLog(2);
+                Assert.Equal(new[] { ConfigClient, ConfigClient }, started.Select(line => line[0]));
+                Assert.NotEqual(started[0][3], started[1][3]);
             }
         }
 
