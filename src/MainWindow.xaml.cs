@@ -61,7 +61,7 @@ namespace BvmsDesktop
 
             try
             {
-                var powershell = PowerShell.Create();
+                using var powershell = PowerShell.Create();
 
                 // clean up from previous executions.
                 powershell.Commands.Clear();
