@@ -76,8 +76,7 @@ namespace BvmsDesktop
                 {
                     // Expects at least two outputs: a bool, then a string. Fewer outputs, other
                     // types or a null string throw and are caught below.
-                    bool boolValue = (bool)PSOutput[0].BaseObject;
-                    if (boolValue)
+                    if ((bool)PSOutput[0].BaseObject)
                     {
                         string messageValue = (string)PSOutput[1].BaseObject;
                         // This is a substring test, so the host may appear anywhere in the
