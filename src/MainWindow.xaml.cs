@@ -81,10 +81,10 @@ namespace BvmsDesktop
                         string messageValue = (string)PSOutput[1].BaseObject;
                         // This is a substring test, so the host may appear anywhere in the
                         // message.
-                        string[] strItems = new string[] { "::1", "127.0.0.1", "localhost" };
-                        foreach (string item in strItems)
+                        string[] localHosts = new string[] { "::1", "127.0.0.1", "localhost" };
+                        foreach (string localHost in localHosts)
                         {
-                            if (messageValue.Contains(item))
+                            if (messageValue.Contains(localHost))
                             {
                                 rebootFlag = true;
                                 break;
