@@ -95,12 +95,12 @@ namespace BvmsDesktop
                 else
                 {
                     // HadErrors also counts non-terminating errors, even when output was produced.
-                    MessageBox.Show($"Invoking {powershell.Commands.Commands[0].ToString()} resulted in errors.", "Powershell error", MessageBoxButton.OK);
+                    MessageBox.Show($"Invoking {powershell.Commands.Commands[0]} resulted in errors.", "Powershell error", MessageBoxButton.OK);
                 }
             }
             catch (Exception ex)
             {
-                MessageBox.Show($"{ex.Message}", "Powershell exception", MessageBoxButton.OK);
+                MessageBox.Show(ex.Message, "Powershell exception", MessageBoxButton.OK);
             }
 
             return rebootFlag;
